@@ -25,11 +25,22 @@ public class NewBehaviourScript : MonoBehaviour
             Server = new TcpListener(IPAddress.Any, port);
 
             Server.Start();
+            Server.BeginAcceptTcpClient(AcceptTcpClient, Server);
         }
         catch (System.Exception e)
         {
             System.Console.WriteLine(e);
             throw;
         }
+    }
+
+    /// <summary>
+    /// Keeps each client that connects, and goes on accepting.
+    /// </summary>
+    private void AcceptTcpClient(System.IAsyncResult result)
+    {
+        TcpListener listener = (TcpListener)result.AsyncState;
+        Clients.Add(new ServerClient(listener.EndAcceptTcpClient(result)));
+        listener.BeginAcceptTcpClient(AcceptTcpClient, listener);
     }
 }

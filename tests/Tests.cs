@@ -1,3 +1,4 @@
+using System.Net.Sockets;
 using DefaultNamespace;
 using UnityEngine;
 using Xunit;
@@ -118,4 +119,14 @@ public class Tests
         Assert.False(manager.stop);
     }
 
+    [Fact]
+    public void ServerCreateKeepsEachClientThatConnects()
+    {
+        var server = Script<NewBehaviourScript>();
+        server.ServerCreate();
+        using var client = new TcpClient("localhost", 8080);
+        Assert.True(SpinWait.SpinUntil(() => server.Clients.Count == 1, 5000));
+        Assert.Equal("Default", server.Clients[0].Name);
+        Assert.ThrowsAny<SocketException>(() => server.ServerCreate());
+    }
 }
